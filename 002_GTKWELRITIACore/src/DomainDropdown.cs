@@ -29,9 +29,10 @@ namespace GTK.WELRITIA.Core
         /// <param name="domainname">Encoded domain name</param>
         public void InitDomain( IWorkspace wrk, string domainname )
         {
-            // Only the coded values are cleared here; the combo box items from an earlier call
-            // stay, so a second call appends names and the two lists no longer line up by index.
+            // Both the coded values and the combo box items from an earlier call are cleared, so
+            // the two lists keep lining up by index.
             domainValues.Clear();
+            comboBox1.Items.Clear();
             IDomain DmKoodit = Domains.GetDomainByName( wrk, domainname );
             // When the domain is not found the control stays not Ready and the list is left empty.
             if ( DmKoodit == null ) return;

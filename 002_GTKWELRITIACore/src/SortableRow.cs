@@ -145,9 +145,9 @@ namespace GTK.WELRITIA.Core {
 			}
 			
 			else if (m_field.Type == ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeOID) {
-				// Object IDs compare as text, so 10 sorts before 9.
-				String newString = thisCompareObject.ToString();
-				return newString.CompareTo(compareObject.ToString());
+				// Object IDs compare as numbers, so 9 sorts before 10.
+				int newint = Convert.ToInt32(thisCompareObject.ToString());
+				return newint.CompareTo(Convert.ToInt32(compareObject.ToString()));
 			}
 			
 			else if (m_field.Type == ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeDate)

@@ -366,9 +366,8 @@ namespace MobsuLib
                             {
                                 IRow newrow = itargettable.CreateRow();
                                 b = CopyRow(fromrow, newrow);
-                                // On cancel the loop leaves this table, but the outer loop goes on
-                                // to the next items. Because b stays false unless a later table
-                                // resets it, the final save depends on the last table processed.
+                                // On cancel the loop leaves this table and the outer loop stops
+                                // too, so b stays false and the whole run is discarded.
                                 if (!b) { break; }
                                 newrow.Store();
                                 fromrow = datasourcecursor.NextRow();
@@ -391,6 +390,7 @@ namespace MobsuLib
                             if (b) { di.status = DataItem.Status.Copied; }
                             break;
                     }
+                    if (!b) { break; }
                 }
                
                 objectListView1.RefreshObjects(lItems);
@@ -526,7 +526,7 @@ namespace MobsuLib
         /// <summary>
         /// Copies every source field except OBJECTID into the target field of the same name, then
         /// applies the chosen default values. Returns false only when the user cancels at a date
-        /// problem, and the caller then stops copying that table.
+        /// problem, and the caller then stops the whole copy.
         /// </summary>
         public bool CopyRow(IRow from, IRow to)
         {

@@ -100,4 +100,19 @@ namespace MobsuLib
             this.Y = y;
         }
     }
+
+    /// <summary>
+    /// Latitude and longitude in degrees, as read from a source row's LAT and LON.
+    /// </summary>
+    public class LatLon
+    {
+        public double lat { get; set; }
+        public double lon { get; set; }
+
+        public LatLon(double lat, double lon)
+        {
+            this.lat = lat;
+            this.lon = lon;
+        }
+    }
 }
