@@ -1,5 +1,9 @@
 using System.IO;
 using Mono.Data.Sqlite;
+using Xunit;
+
+// The windows of Mono's WinForms share one message loop, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
