@@ -117,8 +117,8 @@ namespace GTK.WELRITIA.Core
                     if (o is DateTime)
                     {
                         // Dates are written as text in a fixed English month format that matches
-                        // the column format.
-                        print = ((DateTime)o).ToString("MMM-d-yyyy hh:mm:ss.fff");
+                        // the column format; Excel's hh there is the 24-hour clock, .NET's is HH.
+                        print = ((DateTime)o).ToString("MMM-d-yyyy HH:mm:ss.fff");
                     }
                     else
                     {
