@@ -148,15 +148,16 @@ INSERT INTO GDB_CodedValues VALUES('BCVD_SUSKEPTIBILITY_INSTRUMENT', 1, 'KT-9'),
 			}
 		}
 
-		// The bad date is in SAMPLE, between ROCK_OBSERVATION_POINT, copied before it in the same
-		// run, and the feature classes after it.
+		// The bad date is a DATE_OBSERVED going into BEDROCK_OBSERVATION, which also takes it as
+		// DATE_PROCESSED, between ROCK_OBSERVATION_POINT, copied before it in the same run, and
+		// the feature classes after it.
 		[Theory]
-		[InlineData(DialogResult.OK, "2|1|3|1|1|1")]
+		[InlineData(DialogResult.OK, "2|0|4|1|1|1")]
 		[InlineData(DialogResult.Cancel, "0|0|0|0|0|1")]
 		public void ABadDateAsksWhetherToGoOn(DialogResult answer, string counts)
 		{
 			string target = TestGdb.Create("target.mdb", TargetSql);
-			using (FormMain f = Open(TestGdb.Create("source.sqlite", SourceSql + "INSERT INTO SAMPLE VALUES(1, 's1', '31.31.2020 x');"), target))
+			using (FormMain f = Open(TestGdb.Create("source.sqlite", SourceSql + "INSERT INTO observation VALUES(4, 'o4', 60, 24, 100, 3, '2020-13-45 10:00:00');"), target))
 			using (var answering = new System.Windows.Forms.Timer { Interval = 100 })
 			{
 				var asked = new HashSet<Form>();
@@ -177,7 +178,8 @@ INSERT INTO GDB_CodedValues VALUES('BCVD_SUSKEPTIBILITY_INSTRUMENT', 1, 'KT-9'),
 				Assert.Equal(counts, Query(target, CountSql));
 				if (answer == DialogResult.OK)
 				{
-					Assert.Equal("s1|NULL", Query(target, "SELECT GDB_ID, +DATE_ANALYSED FROM SAMPLE"));
+					Assert.Equal("o1|2020-05-01 10:00:00|2020-05-01 10:00:00;o2|NULL|NULL;o3|NULL|NULL;o4|NULL|NULL",
+						Query(target, "SELECT GDB_ID, +DATE_OBSERVED, +DATE_PROCESSED FROM BEDROCK_OBSERVATION"));
 				}
 				else
 				{

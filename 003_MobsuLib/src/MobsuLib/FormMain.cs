@@ -595,7 +595,7 @@ namespace MobsuLib
                         k = to.Fields.FindField("DATE_PROCESSED");
                         if (k >= 0)
                         {
-                            to.set_Value(k,o);
+                            to.set_Value(k, to.get_Value(j));
                         }
                     }
 
