@@ -132,7 +132,9 @@ namespace GTK.WELRITIA.Core {
 				return compareResult;
 			}
 			
-			else if (m_field.Type == ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeInteger)
+			// Object IDs compare as numbers too, so 9 sorts before 10.
+			else if (m_field.Type == ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeInteger
+				|| m_field.Type == ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeOID)
 			{
 				int newint = Convert.ToInt32(thisCompareObject.ToString());
 				int compareResult = newint.CompareTo(Convert.ToInt32(compareObject.ToString()));
@@ -142,12 +144,6 @@ namespace GTK.WELRITIA.Core {
 			else if (m_field.Type == ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeString) {
 				String newString = thisCompareObject.ToString();
 				return newString.CompareTo(compareObject.ToString());
-			}
-			
-			else if (m_field.Type == ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeOID) {
-				// Object IDs compare as numbers, so 9 sorts before 10.
-				int newint = Convert.ToInt32(thisCompareObject.ToString());
-				return newint.CompareTo(Convert.ToInt32(compareObject.ToString()));
 			}
 			
 			else if (m_field.Type == ESRI.ArcGIS.Geodatabase.esriFieldType.esriFieldTypeDate)
