@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Framework;
@@ -32,7 +33,9 @@ namespace Tests
 			CREATE TABLE GDB_CodedValues(Domain TEXT, Code, Name TEXT);
 			INSERT INTO GDB_CodedValues VALUES('KINDS', 1, 'Kallio'), ('KINDS', 2, 'Lohkare'), ('KINDS', 3, 'Moreeni'), ('KINDS', 4, 'Savi'), ('TILA', 'A', 'Aktiivinen');
 			CREATE TABLE GDB_FieldDomains(TableName TEXT, FieldName TEXT, Domain TEXT);
-			INSERT INTO GDB_FieldDomains VALUES('POINTS', 'KIND', 'KINDS');");
+			INSERT INTO GDB_FieldDomains VALUES('POINTS', 'KIND', 'KINDS');
+			CREATE TABLE PLAIN(OBJECTID INTEGER PRIMARY KEY, NAME TEXT);
+			INSERT INTO PLAIN VALUES(1, 'b'), (2, NULL), (3, 'a'), (4, NULL);");
 
 		// Strictly holds the points of OBJECTID 2, 9 and 10.
 		static readonly IEnvelope Crop = new EnvelopeClass { XMin = 150, YMin = 150, XMax = 450, YMax = 450 };
@@ -94,6 +97,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CancelledPickersGiveNull()
+		{
+			int cancelled = 0;
+			using (var owner = new Form())
+			using (var cancelling = new System.Windows.Forms.Timer { Interval = 100 })
+			{
+				cancelling.Tick += (sender, e) =>
+				{
+					foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(o => o.Text == "Valitse").ToList())
+					{
+						cancelled++;
+						dialog.DialogResult = DialogResult.Cancel;
+					}
+				};
+				cancelling.Start();
+
+				Assert.Null(GDB.SelectAndOpenGeodatabase(owner, "Valitse"));
+				Assert.Null(GDB.SelectAndOpenPersonalGDB(owner, "Valitse"));
+			}
+			Assert.Equal(2, cancelled);
+		}
+
+		[Fact]
 		public void HashFollowsTheAttributesAndThePoint()
 		{
 			Func<IFeature> first = () => Utilities.GetFirstFeature(Open(), "POINTS", "OBJECTID = 1");
@@ -124,6 +150,7 @@ namespace Tests
 			IWorkspace local = Open();
 
 			Assert.Equal(new[] { 1, 9, 10 }, Oids(Utilities.GetCursorFromFeatureClass(local, "owner.POINTS", "KIND < 4")));
+			Assert.Equal(new[] { 1, 9, 10 }, Oids(Utilities.GetCursorFromFeatureClass(local, "db.owner.POINTS", "KIND < 4")));
 			Assert.Equal(new[] { 9, 10 }, Oids(Utilities.GetCursorFromFeatureClass(local, "POINTS", "KIND < 4", Crop)));
 			Assert.ThrowsAny<Exception>(() => Utilities.GetCursorFromFeatureClass(local, "NOPE", null));
 		}
@@ -134,6 +161,7 @@ namespace Tests
 			IWorkspace local = Open();
 
 			Assert.Equal(2, Utilities.GetSelectionsetFromFeatureClass(local, "owner.POINTS", "KIND < 4", Crop, esriSelectionType.esriSelectionTypeIDSet).Count);
+			Assert.Equal(3, Utilities.GetObjectCountFromFeatureClass(local, "db.owner.POINTS", "KIND < 4", null));
 			Assert.Equal(3, Utilities.GetObjectCountFromFeatureClass(local, "POINTS", null, Crop));
 			Assert.Equal(4, Utilities.GetObjectCountFromFeatureClass(local, "POINTS", "KIND <> 3", null));
 		}
@@ -270,6 +298,20 @@ namespace Tests
 			Assert.Equal(new[] { 2, 11, 1, 10, 9 }, Sorted(row => new SortableRow(row, (double)Value(row, "DEPTH"))));
 			Assert.Equal(new[] { 9, 10, 1, 11, 2 }, Sorted(row => new SortableRow(row, Value(row, "KIND"), false)));
 			Assert.Equal(new[] { 2, 11, 10, 1, 9 }, Sorted(row => new SortableRow(row, Value(row, "NAME"), false)));
+		}
+
+		// PLAIN has no GDB_ID and two rows without a NAME.
+		[Fact]
+		public void NullsSortFirstAndEqualEachOther()
+		{
+			IWorkspace local = Open();
+			var list = new ArrayList(Oids(Utilities.GetCursorFromTable(local, "PLAIN", null)).Select(oid =>
+				new SortableRow(Utilities.GetCursorFromTable(local, "PLAIN", "OBJECTID = " + oid).NextRow(), "NAME")).ToList());
+			list.Sort();
+
+			Assert.Equal(new object[] { DBNull.Value, DBNull.Value, "a", "b" }, list.Cast<SortableRow>().Select(r => Value(r.Row, "NAME")));
+			Assert.Equal(0, new SortableRow(Row(2), "NOTE").CompareTo(new SortableRow(Row(2), "NOTE")));
+			Assert.Equal(-1, new SortableRow(Row(2), "NOTE").CompareTo(new SortableRow(Row(1), "NOTE")));
 		}
 
 		[Fact]

@@ -217,6 +217,42 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CreateExcelTakesATableTwiceAndTellsAFailure()
+		{
+			var data = new DataSet("Muu");
+			DataTable points = data.Tables.Add("Pisteet");
+			points.Columns.Add("Nimi");
+			points.Rows.Add("Oja");
+			var results = new List<DialogResult>();
+			var told = new List<string>();
+			var answering = new System.Windows.Forms.Timer { Interval = 100 };
+			answering.Tick += (sender, e) =>
+			{
+				foreach (Form box in Application.OpenForms.Cast<Form>().Where(o => o.GetType().Name == "MessageBoxForm").ToList())
+				{
+					told.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+					box.Close();
+				}
+			};
+			answering.Start();
+
+			string output = Capture(() =>
+			{
+				results.Add(ExcelHelper.CreateExcel(points));
+				results.Add(ExcelHelper.CreateExcel(points));
+				// Excel takes no sheet name with a slash.
+				results.Add(ExcelHelper.CreateExcel(new DataTable("Pisteet/2021")));
+			});
+			answering.Dispose();
+
+			Assert.Equal("Pisteet\nNimi\nOja\nPisteet\nNimi\nOja\n", output);
+			Assert.Equal(new[] { DialogResult.OK, DialogResult.OK, DialogResult.OK }, results.ToArray());
+			Assert.Empty(Application.OpenForms);
+			Assert.Equal(new[] { "Tapahtui virhe:\nInvalid sheet name: Pisteet/2021" }, told);
+			Assert.Same(data, points.DataSet);
+		}
+
+		[Fact]
 		public void WriteToExcelPrintsTheFirstTableAsTextAndMovesTheProgressBar()
 		{
 			var data = new DataSet("Raportti");
@@ -234,7 +270,10 @@ namespace Tests
 
 			try
 			{
+				// The export runs in en-US and gives the user's culture back.
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("fi-FI");
 				output = Capture(() => print.WriteToExcel(data));
+				Assert.Equal("fi-FI", Thread.CurrentThread.CurrentCulture.Name);
 			}
 			finally
 			{

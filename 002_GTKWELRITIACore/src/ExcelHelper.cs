@@ -94,9 +94,10 @@ namespace GTK.WELRITIA.Core
         /// <returns>DialogResult</returns>
         public static DialogResult CreateExcel( DataTable t )
         {
-            // Adding the table to a new DataSet throws if it already belongs to another DataSet.
+            // A copy goes into the new DataSet, because a table that already belongs to another
+            // DataSet cannot be added.
             DataSet ds = new DataSet( t.TableName );
-            ds.Tables.Add( t );
+            ds.Tables.Add( t.Copy() );
             return CreateExcel( ds, "Tietojen vienti exceliin",
                 "Taulukkoa luodaan, tämä voi kestää useita minuutteja...", "Obsolete!" );
         }
@@ -123,7 +124,7 @@ namespace GTK.WELRITIA.Core
         public static DialogResult CreateExcel( DataTable t,string title, string description, string tablename )
         {
             DataSet ds = new DataSet( t.TableName );
-            ds.Tables.Add( t );
+            ds.Tables.Add( t.Copy() );
             return CreateExcel( ds, title, description, tablename );
         }
 
@@ -150,7 +151,7 @@ namespace GTK.WELRITIA.Core
                 progressCount += t.Columns.Count * t.Rows.Count;
             }
             pf.ProgressMax = progressCount;
-            BackgroundWorker bgw = CreateBgWorker();
+            BackgroundWorker bgw = CreateBgWorker( pf );
             // The worker starts before the dialog is shown; the modal ShowDialog then blocks this
             // thread until the worker closes the form or the user cancels.
             bgw.RunWorkerAsync( new object[] { ds, pf, tablename } );
@@ -170,8 +171,9 @@ namespace GTK.WELRITIA.Core
         /// <summary>
         /// Creates a new background process that will open a datataset in excel
         /// </summary>
+        /// <param name="progressForm">The progress form that the worker closes when it ends</param>
         /// <returns>The configured background worker</returns>
-        private static BackgroundWorker CreateBgWorker()
+        private static BackgroundWorker CreateBgWorker( ProgressForm progressForm )
         {
             BackgroundWorker backgroundWorker1 = new BackgroundWorker();
             backgroundWorker1.WorkerReportsProgress = true;
@@ -187,11 +189,12 @@ namespace GTK.WELRITIA.Core
                     {
                         // Only a completed run closes the form; when cancelled, the dialog has
                         // already closed itself through Cancel.
+                        // The form is the one handed in, because e.Result throws when the work
+                        // failed.
                         if ( !e.Cancelled )
                         {
-                            ProgressForm pf = e.Result as ProgressForm;
-                            pf.DialogResult = DialogResult.OK;
-                            pf.Close();
+                            progressForm.DialogResult = DialogResult.OK;
+                            progressForm.Close();
                         }
                         if ( e.Error != null )
                         {
@@ -230,8 +233,8 @@ namespace GTK.WELRITIA.Core
             // as the decimal separator and Excel interop accepts the values.
             Thread.CurrentThread.CurrentCulture = new CultureInfo( "en-US" );
             CultureInfo ci = Thread.CurrentThread.CurrentCulture;
-            // The form is set as the result at once so the completion handler can close it however
-            // the work ends.
+            // The form is set as the result at once; the completion handler closes the form it
+            // was handed.
             e.Result = pf;
             BackgroundWorker worker = sender as BackgroundWorker;
             

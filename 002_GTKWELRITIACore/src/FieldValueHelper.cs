@@ -83,15 +83,15 @@ namespace GTK.WELRITIA.Core
                         try { subcode = rowCast.SubtypeCode; }
                         catch { }
                         // With subtypes the domain comes from the subtype and may differ from the
-                        // field's own domain; a subtype without a domain for this field gives null
-                        // and the next line throws.
+                        // field's own domain; a subtype without a domain for this field gives null,
+                        // and the value is then shown as it is.
                         dom = sts.get_Domain( subcode, fie.Name );
                     }
                     else
                     {
                         dom = fie.Domain;
                     }
-                    if ( dom.Type == esriDomainType.esriDTCodedValue )
+                    if ( dom != null && dom.Type == esriDomainType.esriDTCodedValue )
                     {
                         ICodedValueDomain cv = dom as ICodedValueDomain;
                         bool found = false;

@@ -33,7 +33,7 @@ namespace GTK.WELRITIA.Core
             }
 
             IGeometry g = f.Shape;
-            if (g.GeometryType == esriGeometryType.esriGeometryPoint)
+            if (g != null && g.GeometryType == esriGeometryType.esriGeometryPoint)
             {
                 IPoint p = g as IPoint;
                 // Only points add their geometry. Lines and polygons with equal attributes but
@@ -162,7 +162,11 @@ namespace GTK.WELRITIA.Core
             pGxDialog.Name = "Valitse tietokanta";
             pGxDialog.ButtonCaption = "Avaa";
             pGxDialog.Title = msg;
-            pGxDialog.DoModalOpen((int)masterform.Handle, out pEnumGxObject);
+            // A cancelled dialog hands out no enumerator, so nothing is picked.
+            if (!pGxDialog.DoModalOpen((int)masterform.Handle, out pEnumGxObject))
+            {
+                return null;
+            }
 
             IGxObject fls = pEnumGxObject.Next();
             if (fls != null)
@@ -192,7 +196,11 @@ namespace GTK.WELRITIA.Core
             pGxDialog.Name = "Valitse tietokanta";
             pGxDialog.ButtonCaption = "Avaa";
             pGxDialog.Title = msg;
-            pGxDialog.DoModalOpen((int)masterform.Handle, out pEnumGxObject);
+            // A cancelled dialog hands out no enumerator, so nothing is picked.
+            if (!pGxDialog.DoModalOpen((int)masterform.Handle, out pEnumGxObject))
+            {
+                return null;
+            }
 
             IGxObject fls = pEnumGxObject.Next();
             if (fls != null)

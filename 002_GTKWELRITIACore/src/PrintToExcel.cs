@@ -18,6 +18,8 @@ namespace GTK.WELRITIA.Core
 
         public void WriteToExcel(DataSet ds_PrintToExcel)
         {
+            // Activate leaves the thread in en-US; the user's culture is put back at the end.
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
             // Starts a new Excel instance. It stays hidden until the sheet is fully built.
             ExcelApp.ApplicationClass excel =
                                 new ExcelApp.ApplicationClass();
@@ -72,6 +74,7 @@ namespace GTK.WELRITIA.Core
                 this.SetAutoFitToColumns(ws, ds_PrintToExcel);
                 excel.Visible = true;
             }
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
         }
 
 

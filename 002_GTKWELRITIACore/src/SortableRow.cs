@@ -37,9 +37,8 @@ namespace GTK.WELRITIA.Core {
 			this.FieldName = fieldName;
 			m_fieldindex = row.Fields.FindField(this.FieldName);
 			m_field = row.Fields.get_Field(m_fieldindex);
-			// The log text is built before DebugLog is called, so this constructor needs a
-			// "GDB_ID" field in the row even though DebugLog does nothing.
-			DebugLog("SortableRow() " + (row.get_Value(row.Fields.FindField("GDB_ID"))).ToString() + " fn: " + fieldName + " #" + m_fieldindex + "(" + m_field.AliasName + ")", 1);
+			// A row without a "GDB_ID" field is logged without it.
+			DebugLog("SortableRow() " + (row.Fields.FindField("GDB_ID") < 0 ? "" : row.get_Value(row.Fields.FindField("GDB_ID")).ToString()) + " fn: " + fieldName + " #" + m_fieldindex + "(" + m_field.AliasName + ")", 1);
 		}
 
 		public bool IsFieldComparer = true;
@@ -114,10 +113,9 @@ namespace GTK.WELRITIA.Core {
 			object thisCompareObject = this.Row.get_Value(m_fieldindex);
 			DebugLog("CompareTo() Entering compare phases", 5);
 
-			// A null or DBNull on this side wins first: two null rows give -1 both ways, which
-			// breaks antisymmetry for the sort.
+			// A null or DBNull sorts before any value; two null rows are equal.
 			if (thisCompareObject == null || thisCompareObject.GetType() == System.DBNull.Value.GetType()) {
-				DebugLog("CompareTo() Null value (A)", 2); return -1;
+				DebugLog("CompareTo() Null value (A)", 2); return (compareObject == null || compareObject.GetType() == System.DBNull.Value.GetType()) ? 0 : -1;
 			}
 			if (compareObject == null || compareObject.GetType() == System.DBNull.Value.GetType()) {
 				DebugLog("CompareTo() Null value (B)", 2); return 1;

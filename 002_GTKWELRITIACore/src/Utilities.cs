@@ -47,6 +47,7 @@ namespace GTK.WELRITIA.Core {
 				var rng = new System.Security.Cryptography.RNGCryptoServiceProvider();
 				// Non-zero bytes keep a generated salt from looking like a zero-padded one.
 				rng.GetNonZeroBytes(saltBytes);
+				rng.Dispose();
 			}
 
 			// Convert plain text into a byte array.
@@ -98,6 +99,7 @@ namespace GTK.WELRITIA.Core {
 
 			// Compute hash value of our plain text with appended salt.
 			byte[] hashBytes = myhash.ComputeHash(plainTextWithSaltBytes);
+			myhash.Dispose();
 
 			// At this point we will have the following array with two elements:
 			//   * first element holds computed hash value
@@ -183,11 +185,13 @@ namespace GTK.WELRITIA.Core {
 							"1234567890" +
 							"abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
 			int md1; int md2; int md3; int md4; int md5;
-			md1 = DateTime.Now.Month;
-			md2 = DateTime.Now.Day;
-			md3 = DateTime.Now.Hour;
-			md4 = DateTime.Now.Minute;
-			md5 = DateTime.Now.Second;
+			// The clock is read once, so all five parts tell the same moment.
+			DateTime now = DateTime.Now;
+			md1 = now.Month;
+			md2 = now.Day;
+			md3 = now.Hour;
+			md4 = now.Minute;
+			md5 = now.Second;
 
 			String returnString = "";
 			// The same string comes back every year, and twice within one second.
@@ -307,9 +311,9 @@ namespace GTK.WELRITIA.Core {
 			if (wrk.Type == esriWorkspaceType.esriLocalDatabaseWorkspace) {
 				string[] splitted = m_FeatureClassName.Split('.');
 				if (splitted.Length > 1) {
-					// Unlike GetCursorFromTable, this takes the second part, so "db.owner.fc"
-					// gives "owner".
-					m_FeatureClassName = splitted[1];
+					// As in GetCursorFromTable, the last part is the class, so "db.owner.fc" gives
+					// "fc".
+					m_FeatureClassName = splitted[splitted.Length - 1];
 				}
 			}
 
@@ -361,7 +365,7 @@ namespace GTK.WELRITIA.Core {
 			if (wrk.Type == esriWorkspaceType.esriLocalDatabaseWorkspace) {
 				string[] splitted = m_FeatureClassName.Split('.');
 				if (splitted.Length > 1) {
-					m_FeatureClassName = splitted[1];
+					m_FeatureClassName = splitted[splitted.Length - 1];
 				}
 			}
 			IFeatureClass featureClass = featureWorkspace.OpenFeatureClass(m_FeatureClassName);

@@ -61,7 +61,8 @@ namespace ESRI.ArcGIS.CatalogUI
             using (var dialog = new OpenFileDialog { Title = Title, Filter = "Geodatabases (*.mdb;*.gdb;*.sqlite)|*.mdb;*.gdb;*.sqlite|All files (*.*)|*.*" })
             {
                 bool ok = dialog.ShowDialog(Control.FromHandle(new IntPtr(parentWindow))) == DialogResult.OK;
-                selection = new EnumList(ok ? new object[] { new GxDatabase(dialog.FileName) } : new object[0]);
+                // A cancelled dialog hands out no enumerator.
+                selection = ok ? new EnumList(new object[] { new GxDatabase(dialog.FileName) }) : null;
                 return ok;
             }
         }

@@ -141,7 +141,22 @@ namespace Microsoft.Office.Interop.Excel
         // Keyed by row and column; row 0 stands for a whole column, column 0 for a whole row.
         private readonly Dictionary<Tuple<int, int>, Range> ranges = new Dictionary<Tuple<int, int>, Range>();
 
-        public string Name { get; set; }
+        private string name;
+
+        // As in Excel, a sheet name is 1 to 31 characters and holds none of : \ / ? * [ ].
+        public string Name
+        {
+            get { return name; }
+            set
+            {
+                if (string.IsNullOrEmpty(value) || value.Length > 31 || value.IndexOfAny(":\\/?*[]".ToCharArray()) >= 0)
+                {
+                    throw new System.Runtime.InteropServices.COMException("Invalid sheet name: " + value);
+                }
+                name = value;
+            }
+        }
+
         public PageSetup PageSetup { get; } = new PageSetup();
         public Range Cells { get { return At(0, 0); } }
         public Range Rows { get { return At(0, 0); } }
