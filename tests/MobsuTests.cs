@@ -84,11 +84,16 @@ INSERT INTO GDB_CodedValues VALUES('BCVD_SUSKEPTIBILITY_INSTRUMENT', 1, 'KT-9'),
 					"outcrop_point|1||0||", "NOTES|1||0||", "EXTRA|1||0||"
 				}, Rows(f));
 				Assert.Equal("File not found", Tip(f, "tbTarget"));
+				// The controls come back, and Start has no target to copy into.
+				Assert.True(Field<Button>(f, "btnStart").Enabled);
+				Field<Button>(f, "btnStart").PerformClick();
 
 				Field<TextBox>(f, "tbSource").Text = "/nonexistent/source.sqlite";
 				Pump(() => Tip(f, "tbSource") != null);
 				Assert.Equal("File not found", Tip(f, "tbSource"));
 				Assert.Empty(f.lItems);
+				Assert.True(Field<Button>(f, "btnStart").Enabled);
+				Assert.True(Field<GroupBox>(f, "groupBox1").Enabled);
 			}
 		}
 
@@ -185,6 +190,22 @@ INSERT INTO GDB_CodedValues VALUES('BCVD_SUSKEPTIBILITY_INSTRUMENT', 1, 'KT-9'),
 				{
 					Assert.Equal("ROCK_OBSERVATION_POINT|2|ROCK_OBSERVATION_POINT|0|Table|Ready", Rows(f)[0]);
 				}
+			}
+		}
+
+		// STRIATION, a point table named in upper case, has a row with a position of its own, and
+		// observation gets a row with none.
+		[Fact]
+		public void ARowKeepsItsOwnPositionOrHasNone()
+		{
+			string target = TestGdb.Create("target.mdb", TargetSql + "CREATE TABLE STRIATION(OBJECTID INTEGER PRIMARY KEY, GDB_ID TEXT, SHAPE TEXT); INSERT INTO GDB_FeatureClasses VALUES('STRIATION', 'Bedrock', 'GCS_WGS_1984');");
+			using (FormMain f = Open(TestGdb.Create("source.sqlite", SourceSql + "CREATE TABLE STRIATION(OBJECTID INTEGER PRIMARY KEY, GDB_ID TEXT, LAT REAL, LON REAL, PP_GID TEXT);"
+				+ "INSERT INTO STRIATION VALUES(1, 's1', 61.5, 25.0, 'p1'); INSERT INTO observation VALUES(4, 'o4', NULL, NULL, 100, 3, NULL);"), target))
+			{
+				Field<Button>(f, "btnStart").PerformClick();
+
+				Assert.Equal("s1|25 61.5 0", Query(target, "SELECT GDB_ID, SHAPE FROM STRIATION"));
+				Assert.Equal("o1;o2;o3;o4", Query(target, "SELECT GDB_ID FROM BEDROCK_OBSERVATION"));
 			}
 		}
 

@@ -110,7 +110,7 @@ namespace ESRI.ArcGIS.DataSourcesGDB
 namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriWorkspaceType { esriFileSystemWorkspace, esriLocalDatabaseWorkspace, esriRemoteDatabaseWorkspace }
-    public enum esriDatasetType { esriDTFeatureDataset, esriDTFeatureClass, esriDTTable }
+    public enum esriDatasetType { esriDTFeatureDataset, esriDTFeatureClass, esriDTTable, esriDTAny }
     public enum esriFieldType { esriFieldTypeInteger, esriFieldTypeDouble, esriFieldTypeString, esriFieldTypeDate, esriFieldTypeOID, esriFieldTypeGeometry, esriFieldTypeBlob }
     public enum esriDomainType { esriDTCodedValue }
     public enum esriSpatialRelEnum { esriSpatialRelContains }
@@ -467,8 +467,11 @@ namespace ESRI.ArcGIS.Geodatabase
             return list;
         }
 
-        public IEnumDatasetName get_DatasetNames(esriDatasetType datasetType) => new EnumList(TopLevel().Select(d => new DatasetName { Name = d.Name }));
-        public IEnumDataset get_Datasets(esriDatasetType datasetType) => new EnumList(TopLevel());
+        // The top-level datasets of the given type; esriDTAny gives them all.
+        private IEnumerable<IDataset> TopLevel(esriDatasetType datasetType) => TopLevel().Where(d => datasetType == esriDatasetType.esriDTAny || d.Type == datasetType);
+
+        public IEnumDatasetName get_DatasetNames(esriDatasetType datasetType) => new EnumList(TopLevel(datasetType).Select(d => new DatasetName { Name = d.Name }));
+        public IEnumDataset get_Datasets(esriDatasetType datasetType) => new EnumList(TopLevel(datasetType));
 
         public void StartEditing(bool withUndoRedo) => tx = conn.BeginTransaction();
 

@@ -91,6 +91,7 @@ namespace MobsuLib
                 {
                     toolTip1.ToolTipIcon = ToolTipIcon.Error;
                     toolTip1.Show("File not found", tbSource);
+                    EnableControls(true);
                     return;
                 }
                 IEnumDatasetName ds = wsSource.get_DatasetNames(esriDatasetType.esriDTTable);
@@ -145,11 +146,14 @@ namespace MobsuLib
                     {
                         toolTip1.ToolTipIcon = ToolTipIcon.Error;
                         toolTip1.Show("File not found", tbTarget);
+                        EnableControls(true);
                         return;
                     }
                     IEnumDatasetName dstargetname = wsTarget.get_DatasetNames(esriDatasetType.esriDTTable);
                     var dname = dstargetname.Next();
-                    IEnumDataset ds2 = wsTarget.get_Datasets(esriDatasetType.esriDTTable);
+                    // Any type, so that feature datasets and standalone feature classes are
+                    // walked too, not only tables.
+                    IEnumDataset ds2 = wsTarget.get_Datasets(esriDatasetType.esriDTAny);
                     
                     IDataset dso = ds2.Next();
                     while (dso!=null)
@@ -286,7 +290,7 @@ namespace MobsuLib
             wsTarget = open_pGDB_Workspace(sTo);
             IEnumDatasetName dstargetname = wsTarget.get_DatasetNames(esriDatasetType.esriDTTable);
            var dname = dstargetname.Next();
-           IEnumDataset ds2 = wsTarget.get_Datasets(esriDatasetType.esriDTTable);
+           IEnumDataset ds2 = wsTarget.get_Datasets(esriDatasetType.esriDTAny);
            IDataset dso = ds2.Next();
 
             while (dso != null)
@@ -336,7 +340,8 @@ namespace MobsuLib
         {
             bool b = true;
 
-            if (lItems.Count < 1) { return;  }
+            // Without a target workspace there is nothing to copy into.
+            if (lItems.Count < 1 || wsTarget == null) { return;  }
             toolStripProgressBar1.Visible = true;
             toolStripProgressBar1.Value = 0;
             toolStripProgressBar1.Maximum = lItems.Count;
@@ -455,11 +460,13 @@ namespace MobsuLib
                 }
                 else
                 {
-                    dLat = Convert.ToDouble(from.get_Value(from.Fields.FindField("LAT")));
-                    dLon = Convert.ToDouble(from.get_Value(from.Fields.FindField("LON")));
+                    // A null LAT outside the point tables is no position, so the -1 values stay.
+                    dLat = from.get_Value(from.Fields.FindField("LAT")) == DBNull.Value ? dLat : Convert.ToDouble(from.get_Value(from.Fields.FindField("LAT")));
+                    dLon = from.get_Value(from.Fields.FindField("LON")) == DBNull.Value ? dLon : Convert.ToDouble(from.get_Value(from.Fields.FindField("LON")));
                 }
             }
-            else if (!sPoints.Contains(tablename))
+            // A row with its own LAT, in a point table too, keeps its own position.
+            else
             {
                 dLat = Convert.ToDouble(from.get_Value(from.Fields.FindField("LAT")));
                 dLon = Convert.ToDouble(from.get_Value(from.Fields.FindField("LON")));
