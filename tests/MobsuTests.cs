@@ -19,8 +19,8 @@ namespace Tests
 	/// </summary>
 	public class MobsuTests
 	{
-		// The mobile database: its tables in the order the window lists them (outcrop_point is in
-		// lower case, as CopyRow needs for a point table), then the service tables it leaves out.
+		// The mobile database: its tables in the order the window lists them (outcrop_point, in
+		// lower case, still matches OUTCROP_POINT), then the service tables it leaves out.
 		const string SourceSql = @"
 CREATE TABLE ROCK_OBSERVATION_POINT(OBJECTID INTEGER PRIMARY KEY, GDB_ID TEXT, NOTE TEXT);
 INSERT INTO ROCK_OBSERVATION_POINT VALUES(101, 'r1', 'abcdefghijKLMN'), (102, 'r2', NULL);
