@@ -189,8 +189,7 @@ namespace GTK.WELRITIA.Core
                     {
                         // Only a completed run closes the form; when cancelled, the dialog has
                         // already closed itself through Cancel.
-                        // The form is the one handed in, because e.Result throws when the work
-                        // failed.
+                        // The form is the one handed in, so it is closed when the work failed too.
                         if ( !e.Cancelled )
                         {
                             progressForm.DialogResult = DialogResult.OK;
@@ -233,9 +232,6 @@ namespace GTK.WELRITIA.Core
             // as the decimal separator and Excel interop accepts the values.
             Thread.CurrentThread.CurrentCulture = new CultureInfo( "en-US" );
             CultureInfo ci = Thread.CurrentThread.CurrentCulture;
-            // The form is set as the result at once; the completion handler closes the form it
-            // was handed.
-            e.Result = pf;
             BackgroundWorker worker = sender as BackgroundWorker;
             
             Excel.ApplicationClass _excel = new global::Microsoft.Office.Interop.Excel.ApplicationClass();
