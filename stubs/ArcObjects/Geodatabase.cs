@@ -1,5 +1,5 @@
 // ESRI.ArcGIS stand-in: a plain stand-in for ArcObjects, written only from what this project's
-// callers (002_GTKWELRITIACore, 003_MobsuLib) use. It is not ESRI's code and has only the types
+// callers (GTK.WELRITIA.Core, Mobsu) use. It is not ESRI's code and has only the types
 // and members those files call, plus plain classes for a caller playing ArcMap's part (Carto.cs).
 //
 // A geodatabase is one SQLite file, read and written through Mono.Data.Sqlite. The factories
