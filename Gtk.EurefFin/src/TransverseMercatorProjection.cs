@@ -130,13 +130,11 @@ namespace Gtk.EurefFin
 			var dLambda8 = alpha8 * Math.Cos(8.0 * phiDoublePrime) * Math.Sinh(8.0 * lambdaPrime);
 			var normN = phiDoublePrime + dPhi2 + dPhi4 + dPhi6 + dPhi8;
 			var normE = lambdaPrime + dLambda2 + dLambda4 + dLambda6 + dLambda8;
-			// The variable names are swapped: "northing" holds the easting (normE with false
-			// easting added) and "easting" holds the northing. The constructor receives them in
-			// (X, Y) order, matching the inverse method.
-			var northing = A * normE * _scalingFactor + _falseEasting;
-			var easting = A * normN * _scalingFactor;
+			// The constructor receives them in (X, Y) order, matching the inverse method.
+			var easting = A * normE * _scalingFactor + _falseEasting;
+			var northing = A * normN * _scalingFactor;
 
-			return new ProjectedCoordinates(northing, easting);
+			return new ProjectedCoordinates(easting, northing);
 		}
 	}
 }
