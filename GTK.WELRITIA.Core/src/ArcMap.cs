@@ -20,7 +20,7 @@ namespace GTK.WELRITIA.Core
             IMap pMap = mxDoc.FocusMap;
             // Every top-level layer with a matching name is switched, not just the first; group
             // layers are not entered.
-            for ( int i = 0; i < pMap.LayerCount - 0; i++ )
+            for ( int i = 0; i < pMap.LayerCount; i++ )
             {
                 string name = pMap.get_Layer( i ).Name;
                 if ( layername == name )
@@ -59,7 +59,7 @@ namespace GTK.WELRITIA.Core
             for ( int i = 0; i < mdoc.FocusMap.LayerCount; i++ )
             {
                 ILayer layer_i = mdoc.FocusMap.get_Layer( i );
-                IGroupLayer grouplayer = mdoc.FocusMap.get_Layer( i ) as IGroupLayer;
+                IGroupLayer grouplayer = layer_i as IGroupLayer;
                 if ( grouplayer != null )
                 {
                     ICompositeLayer comp = (ICompositeLayer) grouplayer;

@@ -121,9 +121,9 @@ namespace GTK.WELRITIA.Core
         {
             // The handler is copied to a local first so that a handler removed on another thread
             // between the check and the call cannot cause a null call.
-            ContentsChangedEventHandler mConutentsChangeHandler = this.mContentsChange;
-            if ( mConutentsChangeHandler != null )
-                mConutentsChangeHandler( NewValue );
+            ContentsChangedEventHandler contentsChangeHandler = this.mContentsChange;
+            if ( contentsChangeHandler != null )
+                contentsChangeHandler( NewValue );
         }
 
         public override string Text

@@ -140,12 +140,9 @@ namespace GTK.WELRITIA.Core
         {
             ProgressForm pf = new ProgressForm( title, description );
 
-            int recordcount = 0;
             int progressCount = 0;
             foreach ( DataTable t in ds.Tables )
             {
-                // recordcount is counted but not used; only progressCount drives the progress bar.
-                recordcount += ( t.Rows.Count + 1 );
                 // Progress max is the total number of cells, because the worker reports once per
                 // cell written; for two tables of 3x10 and 2x5 cells it is 30 + 10 = 40.
                 progressCount += t.Columns.Count * t.Rows.Count;
@@ -155,9 +152,7 @@ namespace GTK.WELRITIA.Core
             // The worker starts before the dialog is shown; the modal ShowDialog then blocks this
             // thread until the worker closes the form or the user cancels.
             bgw.RunWorkerAsync( new object[] { ds, pf, tablename } );
-            DialogResult result = DialogResult.None;
-
-            result = pf.ShowDialog();
+            DialogResult result = pf.ShowDialog();
             if ( result == DialogResult.Cancel )
             {
                 // Cancellation is only requested here; the worker stops at its next row check and
@@ -234,15 +229,13 @@ namespace GTK.WELRITIA.Core
             CultureInfo ci = Thread.CurrentThread.CurrentCulture;
             BackgroundWorker worker = sender as BackgroundWorker;
             
-            Excel.ApplicationClass _excel = new global::Microsoft.Office.Interop.Excel.ApplicationClass();
+            Excel.ApplicationClass _excel = new Excel.ApplicationClass();
             Excel._Workbook newBook = ( (Excel._Application) _excel.Application ).Workbooks.Add( true );
-                Excel.Workbooks ws = ( (Excel._Application) _excel.Application ).Workbooks;
                 Excel._Worksheet ws1 = (Excel._Worksheet) _excel.ActiveSheet;
                 // The first table is written to the workbook's active sheet; every later table
                 // gets a new sheet added before it.
                 ws1.Name = ds.Tables[0].TableName;
                 
-            int progress = 0;
             int cellProgress = 0;
             int recordcount = 0;
             bool isFirstTable = true;
@@ -301,29 +294,28 @@ namespace GTK.WELRITIA.Core
                             int lastIndexOfDecimalSeparator = resultstring.LastIndexOf( ci.NumberFormat.CurrencyDecimalSeparator );
                             if ( lastIndexOfDecimalSeparator >= 0 )
                             {
-                                double bleh = Convert.ToDouble( row[column.ColumnName].ToString().Replace( ',', '.' ) );
                                 // The count of digits after the separator; for "3.14159" it is 5.
                                 int decimalLength = resultstring.Length - lastIndexOfDecimalSeparator - 1;
                                 if ( decimalLengths.ContainsKey( key ) )
                                 {
-                                    string bleh2 = decimalLengths[key].ToString();
-                                    if ( bleh2.Length == 0 )
-                                        bleh2 = formatString;
+                                    string columnFormat = decimalLengths[key].ToString();
+                                    if ( columnFormat.Length == 0 )
+                                        columnFormat = formatString;
 									
 									// n is the number of decimals the format already has; "0.00"
 									// gives 2.
-									int n = ( bleh2.Length - bleh2.LastIndexOf( ci.NumberFormat.CurrencyDecimalSeparator ) -1 );
+									int n = ( columnFormat.Length - columnFormat.LastIndexOf( ci.NumberFormat.CurrencyDecimalSeparator ) -1 );
 									if( decimalLength > n )
 									{
                                         // Zeros are only added, so the format widens to the
                                         // longest fraction seen in the column; with values 1.5 and
                                         // 2.125 it becomes "0.000".
-                                        for ( int k = ( n ); k < decimalLength; k++ )
+                                        for ( int k = n; k < decimalLength; k++ )
                                         {
-                                            bleh2 += "0";
+                                            columnFormat += "0";
                                         }
                                     }
-                                    decimalLengths[key] = bleh2;
+                                    decimalLengths[key] = columnFormat;
                                 }
                                 else
                                 {
@@ -335,10 +327,6 @@ namespace GTK.WELRITIA.Core
                 }
                 foreach ( DataRow row in t.Rows )
                 {
-                    // progress counts rows but is not reported; the bar advances per cell through
-                    // cellProgress.
-                    progress++;
-                    object[] items = row.ItemArray;
                     if ( worker.CancellationPending )
                     {
                         e.Cancel = true;
@@ -347,7 +335,6 @@ namespace GTK.WELRITIA.Core
                     int column_i = 0;
                     // Data rows start at Excel row 2, below the header in row 1.
                     recordcount++;
-                    column_i = 0;
 
                     foreach ( DataColumn column in t.Columns )
                     {
@@ -391,7 +378,6 @@ namespace GTK.WELRITIA.Core
                 ws1.Activate();
                 _excel.ActiveWindow.SplitRow = 1;
                 _excel.ActiveWindow.FreezePanes = true;
-                Excel.Range rg = (Excel.Range) ws1.Rows[1, Type.Missing];
                 ( (Excel.Range) ws1.get_Range( "A1", "A1" ).EntireRow ).Font.Bold = true;
                 // Excel is made visible only at the end, so the user never sees a half-filled
                 // workbook.
@@ -464,11 +450,10 @@ namespace GTK.WELRITIA.Core
         /// <param name="ds_PrintToExcel">Dataset whose first table's column count is used</param>
         private static void SetAutoFitToColumns( Excel.Worksheet ws, DataSet ds_PrintToExcel )
         {
-            // The loop variable named row actually walks the column numbers from 1 up to the first
-            // table's column count.
-            for ( int column_i = ds_PrintToExcel.Tables[0].Columns.Count, row = 1; row <= column_i; row++ )
+            // Walks the column numbers from 1 up to the first table's column count.
+            for ( int columnCount = ds_PrintToExcel.Tables[0].Columns.Count, column_i = 1; column_i <= columnCount; column_i++ )
             {
-                AutoFitColumn( ws, row );
+                AutoFitColumn( ws, column_i );
             }
         }
 

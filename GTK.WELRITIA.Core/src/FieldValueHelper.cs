@@ -97,12 +97,12 @@ namespace GTK.WELRITIA.Core
                         bool found = false;
                         for ( int j = 0; j < cv.CodeCount; j++ )
                         {
-                            string cvd = ( cv.get_Value( j ) ).ToString();
+                            string cvd = cv.get_Value( j ).ToString();
                             // Codes are compared as strings, so a code 1 matches the stored value
                             // 1 whatever numeric type each has.
                             if ( cvd == o.ToString() )
                             {
-                                valueAsString = cv.get_Name( j ).ToString();
+                                valueAsString = cv.get_Name( j );
                                 found = true;
                                 break;
                             }

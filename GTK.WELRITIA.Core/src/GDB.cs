@@ -173,7 +173,7 @@ namespace GTK.WELRITIA.Core
             {
                 // The workspace filter is set as default, so the picked item is cast straight to
                 // IGxDatabase.
-                IGxDatabase ws = ((IGxDatabase)fls);
+                IGxDatabase ws = (IGxDatabase)fls;
                 return ws.Workspace;
             }
             return null;
@@ -207,7 +207,7 @@ namespace GTK.WELRITIA.Core
             {
                 if (fls.Category == "Personal Geodatabase")
                 {
-                    IGxDatabase ws = ((IGxDatabase)fls);
+                    IGxDatabase ws = (IGxDatabase)fls;
                     return ws.Workspace;
                 }
             }

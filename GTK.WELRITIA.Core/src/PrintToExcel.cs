@@ -83,8 +83,7 @@ namespace GTK.WELRITIA.Core
             int iCol = 1;
             foreach (DataColumn dc in ds_PrintToExcel.Tables[0].Columns)
             {
-                string temp = dc.ColumnName;
-                this.AddItemToSpreadsheet(1, iCol, ws, temp);
+                this.AddItemToSpreadsheet(1, iCol, ws, dc.ColumnName);
                 // DateTime columns get a date number format and a fixed width of 25.
                 if (dc.DataType == System.Type.GetType("System.DateTime"))
                 {
@@ -151,9 +150,8 @@ namespace GTK.WELRITIA.Core
         /// </summary>
         public ExcelApp.Worksheet Activate(ExcelApp.ApplicationClass excel)
         {
-            System.Globalization.CultureInfo origKult = System.Threading.Thread.CurrentThread.CurrentCulture;
             System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
-            ExcelApp.Workbook workBook = (ExcelApp.Workbook)excel.Workbooks.Add(Type.Missing);
+            excel.Workbooks.Add(Type.Missing);
             ExcelApp.Worksheet workSheet = (ExcelApp.Worksheet)excel.ActiveSheet;
             workSheet.Activate();
             return workSheet;

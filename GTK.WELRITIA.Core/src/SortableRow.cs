@@ -50,7 +50,6 @@ namespace GTK.WELRITIA.Core {
 		}
 
 		public SortableRow(IRow row, Object value, bool fieldcompare) {
-			this.IsFieldComparer = true;
 			this.Row = row;
 			IsFieldComparer = fieldcompare;
 			if (IsFieldComparer) {
@@ -105,7 +104,7 @@ namespace GTK.WELRITIA.Core {
 				return this.CompareValue.CompareTo(objToCompare.CompareValue);
 			}
 
-			IRow objRow = ((SortableRow)objToCompare).Row;
+			IRow objRow = objToCompare.Row;
 
 			// Uses this row's field index on the other row too, so both rows must share one field
 			// layout.

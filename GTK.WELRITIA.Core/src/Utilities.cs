@@ -130,8 +130,7 @@ namespace GTK.WELRITIA.Core {
 		/// <returns>Geometry of selection</returns>
 		public static IGeometry GetSelectionGeometry(IApplication m_application) {
 
-			IMxDocument pMxD = null;
-			pMxD = (IMxDocument)m_application.Document;
+			IMxDocument pMxD = (IMxDocument)m_application.Document;
 			IGraphicsContainerSelect pgcs = pMxD.FocusMap as IGraphicsContainerSelect;
 			IGeometry returnGeometry = null;
 
@@ -151,8 +150,7 @@ namespace GTK.WELRITIA.Core {
 		/// <param name="name">Layer's name in arcmap</param>
 		/// <returns>Featurelayer</returns>
 		public static IFeatureLayer GetFeatureLayerByName(IApplication m_application, string name) {
-			IMxDocument pMxD = null;
-			pMxD = (IMxDocument)m_application.Document;
+			IMxDocument pMxD = (IMxDocument)m_application.Document;
 			IMap pMap = pMxD.ActiveView.FocusMap;
 
 			IFeatureLayer returnFL = null;
@@ -266,7 +264,7 @@ namespace GTK.WELRITIA.Core {
 				m_TableName = splitted[splitted.Length - 1];
 			}
 
-			ITable featureTable = null; ;
+			ITable featureTable = null;
 			try {
 				// Any failure to open the table, including a missing table, gives null instead of
 				// an exception, so callers must check for null.

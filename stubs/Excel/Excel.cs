@@ -159,7 +159,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public PageSetup PageSetup { get; } = new PageSetup();
         public Range Cells { get { return At(0, 0); } }
-        public Range Rows { get { return At(0, 0); } }
 
         public void Activate()
         {
