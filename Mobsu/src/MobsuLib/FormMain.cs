@@ -149,8 +149,6 @@ namespace MobsuLib
                         EnableControls(true);
                         return;
                     }
-                    IEnumDatasetName dstargetname = wsTarget.get_DatasetNames(esriDatasetType.esriDTTable);
-                    var dname = dstargetname.Next();
                     // Any type, so that feature datasets and standalone feature classes are
                     // walked too, not only tables.
                     IEnumDataset ds2 = wsTarget.get_Datasets(esriDatasetType.esriDTAny);
@@ -284,12 +282,9 @@ namespace MobsuLib
         /// </summary>
         private void RefreshStatus()
         {
-            string sFrom = tbSource.Text;
             string sTo = tbTarget.Text;
 
             wsTarget = open_pGDB_Workspace(sTo);
-            IEnumDatasetName dstargetname = wsTarget.get_DatasetNames(esriDatasetType.esriDTTable);
-           var dname = dstargetname.Next();
            IEnumDataset ds2 = wsTarget.get_Datasets(esriDatasetType.esriDTAny);
            IDataset dso = ds2.Next();
 
@@ -449,8 +444,8 @@ namespace MobsuLib
                 string sFC = tablename.ToUpper();
                 if (sPoints.Contains(sFC))
                 {
-                    string sPG_GID = from.get_Value(from.Fields.FindField("PP_GID")).ToString();
-                    LatLon llTemp = GetRelatedLatLon("PROFILE_POINT", sPG_GID, "GDB_ID");
+                    string sPP_GID = from.get_Value(from.Fields.FindField("PP_GID")).ToString();
+                    LatLon llTemp = GetRelatedLatLon("PROFILE_POINT", sPP_GID, "GDB_ID");
                     if (llTemp != null)
                     {
                         dLat = llTemp.lat;
@@ -460,8 +455,7 @@ namespace MobsuLib
                 }
                 else
                 {
-                    // A null LAT outside the point tables is no position, so the -1 values stay.
-                    dLat = from.get_Value(from.Fields.FindField("LAT")) == DBNull.Value ? dLat : Convert.ToDouble(from.get_Value(from.Fields.FindField("LAT")));
+                    // A null LAT outside the point tables leaves dLat at -1; a LON is still read.
                     dLon = from.get_Value(from.Fields.FindField("LON")) == DBNull.Value ? dLon : Convert.ToDouble(from.get_Value(from.Fields.FindField("LON")));
                 }
             }
@@ -483,7 +477,7 @@ namespace MobsuLib
             // unchanged.
             if (pSpatialReference.Name == "EUREF_FIN_TM35FIN")
             {
-                p = TestProjection2(dLat, dLon);
+                p = ProjectToTm35(dLat, dLon);
             }
             else
             {
@@ -509,9 +503,7 @@ namespace MobsuLib
             int i = to.Fields.FindField("STYPE");
             if (i > -1) 
             {
-                IRow row = from;
-                ITable tab = row.Table;
-                IDataset d = tab as IDataset;
+                IDataset d = from.Table as IDataset;
                 var sw = d.Name.Split(new char[]{'.'});
                 string swhat = sw[sw.Length-1].ToUpper();
                 // For source tables whose last dotted name part is OBSERVATION, STYPE is derived
@@ -576,7 +568,6 @@ namespace MobsuLib
                             }
                             else if (o.ToString().Length > 0)
                             {
-                                s2 = s2.Split(new char[] { ' ' })[0];
                                 to.set_Value(j, s2.Split(new char[] { ' ' })[0]);
                             }
                         }
@@ -686,16 +677,16 @@ namespace MobsuLib
                             int posmethod = Convert.ToInt32(o); //object => int
                             if (posmethod > 0)
                             {
-                                int spatiaccuracy = to.Fields.FindField("SPATIAL_ACCURACY");
+                                int spatialAccuracy = to.Fields.FindField("SPATIAL_ACCURACY");
                                 //7 (Carte schematique) -> 8 (map 1:20000)
                                 if (posmethod == 7)
                                 {
-                                    to.set_Value(spatiaccuracy, 8);
+                                    to.set_Value(spatialAccuracy, 8);
                                 }
                                 //11 (Sondage) -> 7(Drill hole)
                                 else if (posmethod == 11)
                                 {
-                                    to.set_Value(spatiaccuracy, 7);
+                                    to.set_Value(spatialAccuracy, 7);
                                 }
                             }
                         }
@@ -709,7 +700,7 @@ namespace MobsuLib
         /// Projects WGS84-style latitude/longitude to TM35 grid coordinates through the
         /// Gtk.EurefFin projection. X is taken as easting and Y as northing.
         /// </summary>
-        public Piste TestProjection2(double lat, double lon)
+        public Piste ProjectToTm35(double lat, double lon)
         {
            var geoCoordinates = new  GeographicCoordinates(lat, lon);
             var projectedCoordinates = TransverseMercatorProjections.Tm35.Project(geoCoordinates);
@@ -827,8 +818,8 @@ namespace MobsuLib
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop, false))
             {
-                string[] pafs = (string[])e.Data.GetData(DataFormats.FileDrop);
-                FileInfo fi = new FileInfo(pafs[0]);
+                string[] paths = (string[])e.Data.GetData(DataFormats.FileDrop);
+                FileInfo fi = new FileInfo(paths[0]);
 
                 if (fi.Extension == ".mdb" || fi.Extension == ".sqlite")
                 {
@@ -841,8 +832,8 @@ namespace MobsuLib
         {
             if (e.Data.GetDataPresent(DataFormats.FileDrop, false))
             {
-                string[] pafs = (string[])e.Data.GetData(DataFormats.FileDrop);
-                FileInfo fi = new FileInfo(pafs[0]);
+                string[] paths = (string[])e.Data.GetData(DataFormats.FileDrop);
+                FileInfo fi = new FileInfo(paths[0]);
 
                 if (fi.Extension == ".mdb" || fi.Extension == ".sqlite")
                 {
@@ -857,9 +848,9 @@ namespace MobsuLib
         /// </summary>
         private void FormMain_DragDrop(object sender, DragEventArgs e)
         {
-            string[] pafs = (string[])e.Data.GetData(DataFormats.FileDrop);
+            string[] paths = (string[])e.Data.GetData(DataFormats.FileDrop);
 
-            string sPath = pafs[0];
+            string sPath = paths[0];
             FileInfo fi = new FileInfo(sPath);
 
             if (fi.Extension == ".mdb") { tbTarget.Text = sPath; }
