@@ -113,10 +113,11 @@ namespace GTK.WELRITIA.Core {
 			DebugLog("CompareTo() Entering compare phases", 5);
 
 			// A null or DBNull sorts before any value; two null rows are equal.
+			bool compareIsNull = compareObject == null || compareObject.GetType() == System.DBNull.Value.GetType();
 			if (thisCompareObject == null || thisCompareObject.GetType() == System.DBNull.Value.GetType()) {
-				DebugLog("CompareTo() Null value (A)", 2); return (compareObject == null || compareObject.GetType() == System.DBNull.Value.GetType()) ? 0 : -1;
+				DebugLog("CompareTo() Null value (A)", 2); return compareIsNull ? 0 : -1;
 			}
-			if (compareObject == null || compareObject.GetType() == System.DBNull.Value.GetType()) {
+			if (compareIsNull) {
 				DebugLog("CompareTo() Null value (B)", 2); return 1;
 			}
 
